@@ -17,8 +17,10 @@ public class ChimeController : MonoBehaviour
 	{
 		for(int i = 0; i < maxChimes; i++)
 		{
-			// Each Chime reads its spawn radii from chimeController, which is not set here.
-			chimes.Add(Instantiate(chimePrefab));
+			// Each Chime reads its spawn radii from chimeController.
+			Chime chime = Instantiate(chimePrefab);
+			chime.chimeController = this;
+			chimes.Add(chime);
 		}
 	}
 	

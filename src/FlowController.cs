@@ -118,6 +118,7 @@ public class FlowController : MonoBehaviour
 
         // Load data
         PersistentData.loadState();
+        _pnlSplash.GetComponent<SplashController>().SetDone();
 
         UpdateProgress();
         _metaio.On_AR_Start = OnMetaioStart;

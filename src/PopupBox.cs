@@ -20,7 +20,7 @@ public class PopupBox : MonoBehaviour
     float lifetime;
     public float moveSpeed = 0.1f;
     // Use this for initialization
-    void Start()
+    void Awake()
     {
         // Set all of the pertinent values
         gameObject.SetActive(false);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using UnityEngine.UI;
 
 /// <summary>
 /// Creates popup boxes on demand and keeps a reference to each box it made.
@@ -53,6 +54,7 @@ public class PopupController : MonoBehaviour
     {
         GameObject newBox = new GameObject();
         newBox.name = "Popup Box";
+        newBox.AddComponent<Image>();
         newBox.AddComponent<PopupBox>();
         newBox.GetComponent<PopupBox>().Create(msg, speed, type);
         // Nothing in this class removes entries, so Count also includes boxes that have already

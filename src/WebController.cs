@@ -9,6 +9,8 @@ public class WebController : MonoBehaviour
 
     private static WebController m_instance;
 
+    public string scriptURL = "http://203.0.113.10/fairies/AddContact.php";
+
     private WebController()
     {
     }
@@ -61,8 +63,6 @@ public class WebController : MonoBehaviour
     /// </summary>
     IEnumerator SendNetMessage (string msg, ResponseCallback callback)
     {
-        string scriptURL = "http://203.0.113.10/fairies/AddContact.php";
-
         WWWForm form = new WWWForm();
         form.AddField("u_msg", msg);
 
