@@ -184,7 +184,7 @@ public static class Scene
         flyIn._cameraPoint = Obj("_cameraPoint");
         flyIn._cameraPoint.transform.position = new Vector3(0, 0, 100);
         flyIn._cameraLookPoint = Obj("_cameraLookPoint");
-        flyIn._cameraLookPoint.transform.position = new Vector3(0, 0, 150);
+        flyIn._cameraLookPoint.transform.position = new Vector3(0, 0, 10);
 
         ChimeController chimes = Add<ChimeController>("ChimeController");
         chimes.chimes = new List<Chime>();
