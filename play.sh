@@ -3,8 +3,8 @@
 # commands from standard input. The stand-in stops when the game ends.
 set -e
 cd "$(dirname "$0")"
-dotnet build -v q -nologo player >&2
-dotnet build -v q -nologo stubs/AddContact >&2
+dotnet build -v q -nologo -clp:ErrorsOnly player >&2
+dotnet build -v q -nologo -clp:ErrorsOnly stubs/AddContact >&2
 export ADDCONTACT_PORT=${ADDCONTACT_PORT:-5080}
 export TRAIL_SIGNUP_URL=${TRAIL_SIGNUP_URL:-http://127.0.0.1:$ADDCONTACT_PORT/fairies/AddContact.php}
 log=$(mktemp)
