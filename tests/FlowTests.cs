@@ -53,7 +53,7 @@ public class FlowTests
         Assert.Equal(game.Obj("Tracker6").transform, anim.transform.parent);
         Assert.Equal(new Vector3(120, -30, 160), anim.GetComponent<AnimationEvents>().Pos_to_BE);
         Assert.Equal(new Vector3(-0.6f, 0, -0.8f), anim.transform.forward);
-        Assert.Equal(6, game.Animator(6).GetInteger("AnimNumber"));
+        Assert.Equal(6, game.Animator(6).integers["AnimNumber"]);
         Assert.Contains("StartAnim", game.Animator(6).triggers);
         Assert.True(PersistentData.getData.progress[5] && PersistentData.getData._Ready_To_Claim);
         Assert.Contains("<_Ready_To_Claim>true", File.ReadAllText(Path.Combine(game.SaveFolder, "info1.dat")));

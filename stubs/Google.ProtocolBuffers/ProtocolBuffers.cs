@@ -8,12 +8,7 @@ using System.IO;
 
 namespace Google.ProtocolBuffers
 {
-    public interface IMessageLite
-    {
-        bool IsInitialized { get; }
-        int SerializedSize { get; }
-        void WriteTo(ICodedOutputStream output);
-    }
+    public interface IMessageLite { }
 
     public interface ICodedInputStream
     {

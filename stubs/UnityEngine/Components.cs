@@ -93,7 +93,6 @@ namespace UnityEngine
         public float speed = 1;
         public bool isInitialized => gameObject.activeInHierarchy;
         public void SetInteger(string name, int value) => integers[name] = value;
-        public int GetInteger(string name) => integers.TryGetValue(name, out int v) ? v : 0;
         public void SetTrigger(string name) => triggers.Add(name);
     }
 

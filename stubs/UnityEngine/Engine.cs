@@ -87,7 +87,7 @@ namespace UnityEngine
         internal static IEnumerable<Object> Live(Type type) => LiveComponents().Where(type.IsInstanceOfType);
 
         /// <summary>Calls the named method if the component's class has one, whatever its access; an exception is logged.</summary>
-        public static void Send(Component c, string message)
+        internal static void Send(Component c, string message)
         {
             Type t = c.GetType();
             if (!messages.TryGetValue((t, message), out MethodInfo m))
