@@ -76,7 +76,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Color color = Color.white;
-        public Sprite sprite;
     }
 
     public class ParticleSystem : Component
