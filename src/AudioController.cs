@@ -22,6 +22,8 @@ public class AudioController : MonoBehaviour
                 if(instance == null)
                 {
                     GameObject go = new GameObject("AudioController");
+                    // Awake adds the effects source to the parent, so the new object gets one.
+                    go.transform.parent = new GameObject("Audio").transform;
                     instance = go.AddComponent<AudioController>();
                 }
 

@@ -88,7 +88,7 @@ public class BlueBell_Game_Controller : MonoBehaviour
         float Angle = Random.Range(0.0f,360.0f) * Mathf.PI/180.0f;
         Vector2 Direction = new Vector2(Mathf.Cos(Angle),Mathf.Sin(Angle));
         Direction = Direction.normalized * Random.Range(Range.x,Range.y);
-        Vector3 POsition = new Vector3(Direction.x,0,Direction.y);
+        Vector3 POsition = transform.position + new Vector3(Direction.x,0,Direction.y);
         // The rotation is taken before the Y offset is applied, so chimes face the centre
         // horizontally.
         Quaternion Rot = Quaternion.LookRotation(transform.position - POsition);

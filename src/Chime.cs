@@ -74,13 +74,13 @@ public class Chime : MonoBehaviour
 		Vector3 position = gameObject.transform.position;
 		position.y += riseSpeed * Time.deltaTime;
 
-		// The sine is added to the current x every frame, so the sway adds up rather than staying
-		// a fixed offset.
-		float x = (Mathf.Sin(rotation)) * orbitSize;
+		// The sine is the sway's speed along x, so x swings orbitSize / orbitSpeed to each side
+		// of its middle.
+		float x = (Mathf.Sin(rotation)) * orbitSize * Time.deltaTime;
 		position.x += x;
 		
 		gameObject.transform.position = position;
-		gameObject.transform.rotation.SetLookRotation (gameObject.transform.position - Camera.main.transform.position, Camera.main.transform.up);
+		gameObject.transform.rotation = Quaternion.LookRotation (gameObject.transform.position - Camera.main.transform.position, Camera.main.transform.up);
 	}
 	
 	void FadeOut()

@@ -42,7 +42,7 @@ public class Chime_Script : MonoBehaviour
         Background.color = C;
         // Stored so that only one of the two fade-in coroutines can start the life phase.
         Live_Var = Live_Func();
-        // Both sprites share the colour field C, so their alphas move together.
+        // Each fade keeps its sprite's own colour; their alphas move together.
         StartCoroutine(FadE_In(Front_End));
         StartCoroutine(FadE_In(Background));
     }
@@ -66,6 +66,7 @@ public class Chime_Script : MonoBehaviour
     }
     private IEnumerator FadE_In(SpriteRenderer Mat)
     {
+        Color C = Mat.color;
         C.a = 0;
         Mat.color = C;
         float Elapsed_Time = 0;
@@ -90,6 +91,7 @@ public class Chime_Script : MonoBehaviour
     }
     private IEnumerator FadE_Out(SpriteRenderer Mat)
     {
+        Color C = Mat.color;
         C.a = 1;
         Mat.color = C;
         float Elapsed_Time = 0;
@@ -137,10 +139,9 @@ public class Chime_Script : MonoBehaviour
 
     public void OnMouseDown()
     {
-        // Stops the fades before scoring, so Die cannot run on an object that is already going
-        // away.
+        // Stops the fades before scoring, then Die removes or hides it as at the end of its life.
         StopAllCoroutines();
         BBGC._Add_Points();
-        Destroy(gameObject);
+        Die();
     }
 }

@@ -24,8 +24,8 @@ public class FlyInController : MonoBehaviour
     }
 
     /// <summary>
-    /// Found or created on first use; a created instance has no camera points and will not run
-    /// until SetCurrent is given them.
+    /// Found or created on first use; a created instance has no camera points and does not move
+    /// its object until they are set.
     /// </summary>
     public static FlyInController Instance
     {
@@ -57,11 +57,11 @@ public class FlyInController : MonoBehaviour
 
     /// <summary>
     /// Runs after every Update so the object follows camera movement from the same frame. Does
-    /// nothing until SetCurrent supplies an object.
+    /// nothing until SetCurrent supplies an object and the camera points are set.
     /// </summary>
     public void LateUpdate()
     {
-        if (!_currentObject)
+        if (!_currentObject || !_cameraPoint)
             return;
 
         if (!_isLeaving)
@@ -82,9 +82,9 @@ public class FlyInController : MonoBehaviour
         // Get the distance between the current position and the negative position
         float diff = Vector3.Distance(negativePosition, flyingPosition);
 
-        // Find go towards the negative position?
+        // Find go towards the negative position? The hover zone also holds the 2.5 bob.
 
-        if (Mathf.Abs(diff) > _findStep * 2)
+        if (Mathf.Abs(diff) > _findStep * 2 + 2.5f)
         {
             // Rotate the transform to look towards... ourselves?
             Quaternion _lookRotation = Quaternion.LookRotation(objectPosition - negativePosition);
@@ -166,7 +166,8 @@ public class FlyInController : MonoBehaviour
         _currentObject = obj;
 		// The new object starts from the camera point's axes, measured from the world origin: with
 		// world-aligned axes, (100,175,-450).
-		_currentObject.transform.position = (_cameraPoint.transform.right) * 100 + (_cameraPoint.transform.up) * 175 + (-_cameraPoint.transform.forward) * 450;
+		if (_cameraPoint)
+			_currentObject.transform.position = (_cameraPoint.transform.right) * 100 + (_cameraPoint.transform.up) * 175 + (-_cameraPoint.transform.forward) * 450;
         _currentObject.SetActive(true);
     }
 }

@@ -129,11 +129,12 @@ public class Gyro_Scene_Controller : MonoBehaviour {
     }
 
     /// <summary>
-    /// Lets the screen sleep again and clears VR_Mode so the next VR call is accepted. The mesh is
-    /// reset and hidden until the gyro delay ends.
+    /// Lets the screen sleep again and clears VR_Mode so the next VR call is accepted. A gyro delay
+    /// still running is dropped, and the mesh is reset and hidden until the next one ends.
     /// </summary>
     public void AR()
     {
+        StopAllCoroutines();
         Screen.sleepTimeout = SleepTimeout.SystemSetting;
         VR_Mode = false;
         metaio.MetaioSDKUnity.setTrackingConfigurationFromAssets("Main_Tracker.xml");

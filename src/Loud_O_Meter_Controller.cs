@@ -20,6 +20,7 @@ public class Loud_O_Meter_Controller : MonoBehaviour
 	public float Cool_Down_Rate = 0.1f;
 	public float Add_Rot  = 0.1f;
 	public float Threshold = 10;
+	float First_Threshold;
 	bool Recording = false;
 	//Actual Mic code
     private bool micConnected = false;
@@ -37,6 +38,7 @@ public class Loud_O_Meter_Controller : MonoBehaviour
 		// Playback is near silent; the source exists only so GetSpectrumData has data to read.
 		goAudioSource.volume = 0.001f;
 		Try_Time = 0;
+		First_Threshold = Threshold;
         //check if micro is connected
         micConnected = true;
         //get mic max frequency
@@ -270,9 +272,9 @@ public class Loud_O_Meter_Controller : MonoBehaviour
 		Started = true;
 		// The clamp result is discarded; only the increment takes effect.
 		Mathf.Clamp(Try_Time+=1,1,2);
-		// Threshold is divided by the try count and never restored, so the second try is easier
-		// and the lowering carries over.
-		Threshold /= Try_Time;
+		// The first try's threshold is divided by the try count, so the second try is easier and
+		// the next game starts again from the first.
+		Threshold = First_Threshold / Try_Time;
 		Record_Button.interactable = false;
 		// Records a looping 15 s clip; playback starts after Playback_Timer so the buffer has some
 		// data in it.

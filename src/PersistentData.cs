@@ -51,11 +51,13 @@ public class PersistentData : MonoBehaviour
     {
         get
         {
-            // This makes a MonoBehaviour with new, which Unity does not attach to a GameObject, so
-            // only Awake gives a usable instance.
+            // The scene's instance is used first; one is created on a new object only if there is
+            // none.
             if (instance == null) 
             {
-            instance = new PersistentData();
+            instance = FindObjectOfType<PersistentData>();
+            if (instance == null)
+                instance = new GameObject("PersistentData").AddComponent<PersistentData>();
             }
             return instance;
         }
@@ -64,8 +66,9 @@ public class PersistentData : MonoBehaviour
 
     public void Awake()
     {
-        // The first instance survives scene loads; any later copy destroys itself.
-        if (instance == null) 
+        // The first instance survives scene loads, also when Instance found it before this Awake;
+        // any later copy destroys itself.
+        if (instance == null || instance == this) 
         {
             DontDestroyOnLoad(gameObject);
             instance =this;

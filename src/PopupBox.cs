@@ -46,6 +46,7 @@ public class PopupBox : MonoBehaviour
             gameObject.transform.Translate(0, moveSpeed * Time.deltaTime, 0);
             colour.a -= decayRate * Time.deltaTime;
         }
+        gameObject.GetComponent<Image>().color = colour;
     }
 
     /// <summary>

@@ -78,9 +78,8 @@ public class SignUpController : MonoBehaviour
     public void AddUser(string firstName, string lastName, string email)
     {
         string userName = firstName + " " + lastName;
-        // Fields are joined with '#'. A '#' typed into a field cannot be told apart from a
-        // separator.
-        string message = firstName + "#" + lastName + "#" + email;
+        // Fields are joined with '#', so a '#' typed into a field is dropped.
+        string message = firstName.Replace("#", "") + "#" + lastName.Replace("#", "") + "#" + email.Replace("#", "");
         WebController.Instance.SendMessage(message, ResponseCallback);
     }
 

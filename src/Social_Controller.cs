@@ -45,7 +45,8 @@ public class Social_Controller : MonoBehaviour
     /// </summary>
     void Cancel()
     {
-        StopCoroutine(FadE_In_Var);
+        if (FadE_In_Var != null)
+            StopCoroutine(FadE_In_Var);
         Color A = Succes.color;
         A.a = 0.0f;
         Succes.color = A;
@@ -112,17 +113,17 @@ public class Social_Controller : MonoBehaviour
 		byte[] bytes;
 		FileStream fs;
 		BinaryWriter writer;
-		// Uses the first two '/'-separated parts of the local date text, in the device culture's
-		// order. If that text contains no '/', DateSet[1] throws.
-		DateSet =  DateTime.Now.ToString ().Split ('/');
+		// Uses the first two parts of the local date text, split at the device culture's date
+		// separator, in that culture's order.
+		DateSet =  DateTime.Now.ToString ().Split (System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.DateSeparator[0]);
 
 		// The name has the form <Save_Ass>_<part0>_<part1>_<Pic_No>.jpg.
 		Save_Ass = Save_Ass +"_"+DateSet[0]+"_"+DateSet[1]+"_" +Pic_No.ToString()+ ".jpg";
 		bytes = screenTexture.EncodeToJPG ();
 
-		if (!Directory.Exists("/mnt/sdcard/dcim/camera"))
+		if (!Directory.Exists("/storage/emulated/0/DCIM/Camera"))
 		{
-			Directory.CreateDirectory("/mnt/sdcard/dcim/camera");
+			Directory.CreateDirectory("/storage/emulated/0/DCIM/Camera");
 		}
 
 		fs = File.Open("/storage/emulated/0/DCIM/Camera/" + Save_Ass, FileMode.Create);
@@ -163,6 +164,12 @@ public class Social_Controller : MonoBehaviour
         yield return new WaitForEndOfFrame();
 
         Debug.Log("Capturing Screenshot...");
+        // The last capture's texture and sprite are released before the new ones are made.
+        if (screenTexture != null)
+        {
+            Destroy(imgScreenshot.sprite);
+            Destroy(screenTexture);
+        }
         // Reads the whole screen, starting at its bottom-left corner. Apply must run before the
         // sprite can show the read pixels.
         screenTexture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);

@@ -35,8 +35,8 @@ public class SplashController : MonoBehaviour {
         if (!_loaded)
         {
             // With _loadRate at 75, alpha gains 0.75 per second, so the images are fully opaque
-            // after about 1.33 seconds.
-            col.a += (_loadRate / 100.0f) * Time.deltaTime;
+            // after about 1.33 seconds and stay at 1 until the fade-out.
+            col.a = Mathf.Clamp01(col.a + (_loadRate / 100.0f) * Time.deltaTime);
             col2.a = col.a;
             _loadImg.color = col;
             _jamImg.color = col2;

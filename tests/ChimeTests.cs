@@ -23,6 +23,9 @@ public class ChimeTests
         BlueBell_Game_Controller chimeGame = game.Flow._chimeGame;
         Image bag = game.Get<Image>("Bag_Image");
         Assert.True(Chimes() > 0);
+        var pooled = Object.FindObjectOfType<Chime_Script>();
+        pooled.Destroy_At_End = false;
+        pooled.transform.parent = new GameObject("Pool").transform;
         Assert.Equal(0, game.Animator(3).speed);
         Assert.All(game.Obj("Animation3").GetComponentsInChildren<Renderer>(), r => Assert.False(r.enabled));
         int[] expected = { 0, 1, 1, 2, 2, 3, 3 };
@@ -30,6 +33,7 @@ public class ChimeTests
         {
             game.Run("tap BlueBell", "wait 0.3");
             Assert.Same(chimeGame.Bag_Sprites[sprite], bag.sprite);
+            Assert.True(pooled && !game.Obj("Pool").activeSelf);
         }
         Assert.Contains("CHIME GAME ENDED", game.Run("tap BlueBell", "wait 0.02"));
         Assert.Equal(0, Chimes());
@@ -82,8 +86,17 @@ public class ChimeTests
         Vector3 toCamera = (Vector3.zero - plane.position).normalized;
         Assert.True(Vector3.Distance(plane.forward, toCamera) < 0.05f);
         Assert.InRange(plane.position.y, -2.5f, 2.5f);
+        for (int frame = 0; frame < 100; frame++)
+        {
+            Vector3 last = plane.position;
+            game.Run("wait 0.02");
+            Assert.True(Vector3.Distance(last, plane.position) < 0.1f);
+        }
         game.Run("call FlyInController StartExit", "wait 10");
         Assert.True(Vector3.Distance(new Vector3(-100, 150, 200), plane.position) < 1);
+        Engine.Reset();
+        FlyInController.Instance.SetCurrent(new GameObject("Loose"));
+        Assert.DoesNotContain("Error", game.Run("wait 0.02"));
     }
 
     [Fact]
@@ -99,8 +112,11 @@ public class ChimeTests
             Assert.InRange(System.Math.Abs(p.z), 100, 250);
             Assert.InRange(p.y, -150, 0.1f);
         }
+        float x = chimes[0].transform.position.x;
         game.Run("wait 1");
         Assert.True(chimes[0].GetComponent<Renderer>().material.color.a > 0);
+        Assert.InRange(chimes[0].transform.position.x - x, -10, 10);
+        Assert.True(Vector3.Distance(chimes[0].transform.position.normalized, chimes[0].transform.forward) < 0.01f);
         Chime collected = chimes[0], respawning = chimes[1];
         foreach (Chime c in new[] { collected, respawning })
         {

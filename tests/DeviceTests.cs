@@ -49,6 +49,8 @@ public class DeviceTests
         Assert.Equal(5, meter.Threshold);
         Assert.Contains("Sound_Game_Failed", game.Run("wait 15.1"));
         Assert.False(game.Shown("Oh_Dear"));
+        game.Run("call Animation3 StartSoundGame", "call _pnlSoundGame Record");
+        Assert.Equal(10, meter.Threshold);
     }
 
     [Fact]
@@ -67,13 +69,22 @@ public class DeviceTests
         }
     }
 
+    /// <summary>On a phone whose dates are written with dots.</summary>
     static Game PhotoMode()
     {
-        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        var culture = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        culture.DateTimeFormat.DateSeparator = ".";
+        CultureInfo.CurrentCulture = culture;
         var game = new Game();
         game.Track(3);
         game.Run("call Animation3 AnimFinished 3", "call _CamUI onTakeScreenshot Ann", "wait 0.02");
         return game;
+    }
+
+    static string FirstPhoto()
+    {
+        string[] parts = DateTime.Now.ToString().Split('.');
+        return Player.CameraFolder + "Ann_" + parts[0] + "_" + parts[1] + "_1.jpg";
     }
 
     [Fact]
@@ -83,8 +94,7 @@ public class DeviceTests
         Assert.True(game.Shown("UIsocialLogin"));
         Assert.Equal(Screen.width, game.Get<Image>("imgScreenshot").sprite.texture.width);
         game.Run("call _CamUI Save_Fake_Image Ann");
-        string[] parts = DateTime.Now.ToString().Split('/');
-        string file = Player.CameraFolder + "Ann_" + parts[0] + "_" + parts[1] + "_1.jpg";
+        string file = FirstPhoto();
         ImageResult image = ImageResult.FromMemory(File.ReadAllBytes(file));
         File.Delete(file);
         Assert.Equal((Screen.width, Screen.height), (image.Width, image.Height));
@@ -104,13 +114,12 @@ public class DeviceTests
         }
         using (Game game = PhotoMode())
         {
-            var culture = (CultureInfo)CultureInfo.InvariantCulture.Clone();
-            culture.DateTimeFormat.DateSeparator = "-";
-            CultureInfo.CurrentCulture = culture;
+            // A folder holds the photo's name, so the save fails.
+            Directory.CreateDirectory(FirstPhoto());
             game.Run("call _CamUI Save_Fake_Image Ann", "wait 59");
+            Directory.Delete(FirstPhoto());
             Assert.True(game.Shown("UIsocialLogin"));
             game.Run("wait 1.1");
-            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             Assert.False(game.Shown("UIsocialLogin"));
             Assert.True(game.Shown("UIcamButton"));
         }

@@ -12,8 +12,8 @@ public class FlowTests
         using var game = new Game();
         Image logo = game.Get<Image>("_loadImg");
         game.Run("wait 1.5");
-        Assert.True(logo.color.a > 1);
-        game.Run("wait 2.5");
+        Assert.Equal(1, logo.color.a);
+        game.Run("wait 1.8");
         Assert.True(game.Shown("_pnlSplash"));
         Assert.False(game.Shown("_pnlWelcome"));
         game.Run("wait 0.6");
@@ -77,6 +77,9 @@ public class FlowTests
             Assert.False(PersistentData.getData.progress[3]);
             game.Run("call FlowController Start_AR2", "track 5", "wait 3.1");
             Assert.True(PersistentData.getData.progress[4]);
+            game.Run("call FlowController Start_AR2", "track 1", "wait 1", "call FlowController Start_AR2", "wait 2.5");
+            Assert.False(PersistentData.getData.progress[0]);
+            Assert.False(game.Shown("Animation1"));
         }
         using (var game = new Game())
         {
@@ -179,6 +182,8 @@ public class FlowTests
         audio.PlayClip(1);
         audio.StopAllClips();
         Assert.False(audio._audioSource.isPlaying);
+        Engine.Reset();
+        Assert.NotNull(AudioController.Instance._FXSource);
     }
 
     [Fact]

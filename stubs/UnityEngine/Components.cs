@@ -98,7 +98,7 @@ namespace UnityEngine
     public enum TextureFormat { RGB24 }
 
     /// <summary>RGB pixels. There is no renderer, so the screen that ReadPixels reads is blank.</summary>
-    public class Texture2D
+    public class Texture2D : Object
     {
         public readonly int width, height;
         readonly byte[] pixels;
@@ -121,7 +121,7 @@ namespace UnityEngine
         }
     }
 
-    public class Sprite
+    public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture };

@@ -146,7 +146,7 @@ namespace UnityEngine
                 foreach (GameObject g in go.Tree().ToArray()) { g.destroyed = true; objects.Remove(g); }
                 return;
             }
-            var comp = (Component)o;
+            if (!(o is Component comp)) { o.destroyed = true; return; }
             Disable(comp);
             comp.destroyed = true;
             if (!(comp is Transform)) comp.gameObject.components.Remove(comp);

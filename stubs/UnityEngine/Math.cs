@@ -79,7 +79,6 @@ namespace UnityEngine
             return From(SN.Quaternion.Normalize(SN.Quaternion.CreateFromRotationMatrix(m)));
         }
         public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
-        public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
 
         public Vector3 eulerAngles
         {
