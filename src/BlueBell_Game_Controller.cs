@@ -93,7 +93,7 @@ public class BlueBell_Game_Controller : MonoBehaviour
         // horizontally.
         Quaternion Rot = Quaternion.LookRotation(transform.position - POsition);
         POsition.y += Y_Offset;
-        GameObject Temp = Instantiate(BlueBell_Models[Random.Range(0,BlueBell_Models.Count)],POsition,Rot) as GameObject;
+        Instantiate(BlueBell_Models[Random.Range(0,BlueBell_Models.Count)],POsition,Rot);
         // Starts the next wait, which keeps spawning until StopAllCoroutines.
         Chime_Created();
     }

@@ -147,7 +147,7 @@ public class Chime : MonoBehaviour
 	bool RandomYes()
 	{
 		// The int overload excludes 9, so r is 0 to 8 and 5 to 8 gives true: 4 in 9 odds.
-		int r = (int)Random.Range(0, 9);
+		int r = Random.Range(0, 9);
 		if (r >= 5)
 		{
 			return true;

@@ -620,13 +620,13 @@ public class FlowController : MonoBehaviour
     public void StopAll()
     {
         // SAFTEY
-        if (!(bool)_animations[_currentAnim])
+        if (!_animations[_currentAnim])
         {
             Debug.Log("Wrong 1");
             return;
         }
 
-        if (!(bool)_mainAnimator)
+        if (!_mainAnimator)
         {
             Debug.Log("Wrong 2");
             return;
