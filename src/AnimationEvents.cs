@@ -149,12 +149,11 @@ public class AnimationEvents : MonoBehaviour
 	{
 		if(Chime != null)
 		{
-			Vector3 Posos = _chimeObject.transform.position;
 			// The position is set again after parenting so the copy stays exactly at
 			// _chimeObject's world position.
 			Temp = Instantiate(Chime,_chimeObject.transform.position,_chimeObject.transform.rotation);
 			Temp.transform.parent = transform;
-			Temp.transform.position = Posos;
+			Temp.transform.position = _chimeObject.transform.position;
 		}
 		else
 		{

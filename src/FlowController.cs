@@ -679,14 +679,12 @@ public class FlowController : MonoBehaviour
         bool[] prog = PersistentData.getData.progress;
         ProgressController c = _pnlProgress.GetComponent<ProgressController>();
         int at = 0;
-        int comp = 0;
         // Counters are only set for completed stages; a stage that is not completed leaves its
         // counter as it was.
         foreach (bool p in prog)
         {
             if (p)
             {
-                comp++;
                 c.SetCounter(at, p);
             }
             at++;

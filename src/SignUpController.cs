@@ -77,7 +77,6 @@ public class SignUpController : MonoBehaviour
 
     public void AddUser(string firstName, string lastName, string email)
     {
-        string userName = firstName + " " + lastName;
         // Fields are joined with '#', so a '#' typed into a field is dropped.
         string message = firstName.Replace("#", "") + "#" + lastName.Replace("#", "") + "#" + email.Replace("#", "");
         WebController.Instance.SendMessage(message, ResponseCallback);
