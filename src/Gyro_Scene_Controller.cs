@@ -86,10 +86,10 @@ public class Gyro_Scene_Controller : MonoBehaviour {
 		Mesh.parent = null;
 	}
 
-	IEnumerator Wait_And_Do(float Wait_S, System.Action foobar)
+	IEnumerator Wait_And_Do(float Wait_S, System.Action action)
 	{
 		yield return new WaitForSeconds (Wait_S);
-		foobar ();
+		action ();
 	}
 
 	void Allign_Camera()

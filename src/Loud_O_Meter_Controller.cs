@@ -222,10 +222,10 @@ public class Loud_O_Meter_Controller : MonoBehaviour
 		}
     }
 	
-	IEnumerator Wait_and_Do(float wait_time, System.Action Foobar)
+	IEnumerator Wait_and_Do(float wait_time, System.Action action)
     {
         yield return new WaitForSeconds(wait_time);
-        Foobar();
+        action();
     }
 	
 	public void Skip_Game()

@@ -100,7 +100,7 @@ public class Social_Controller : MonoBehaviour
         StartCoroutine(waitForFrame());
     }
 
-    public void Save_Fake_Image(string Save_Ass)
+    public void Save_Fake_Image(string Save_As)
     {
         Timout_Var = Timout();
 
@@ -117,8 +117,8 @@ public class Social_Controller : MonoBehaviour
 		// separator, in that culture's order.
 		DateSet =  DateTime.Now.ToString ().Split (System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.DateSeparator[0]);
 
-		// The name has the form <Save_Ass>_<part0>_<part1>_<Pic_No>.jpg.
-		Save_Ass = Save_Ass +"_"+DateSet[0]+"_"+DateSet[1]+"_" +Pic_No.ToString()+ ".jpg";
+		// The name has the form <Save_As>_<part0>_<part1>_<Pic_No>.jpg.
+		Save_As = Save_As +"_"+DateSet[0]+"_"+DateSet[1]+"_" +Pic_No.ToString()+ ".jpg";
 		bytes = screenTexture.EncodeToJPG ();
 
 		if (!Directory.Exists("/storage/emulated/0/DCIM/Camera"))
@@ -126,7 +126,7 @@ public class Social_Controller : MonoBehaviour
 			Directory.CreateDirectory("/storage/emulated/0/DCIM/Camera");
 		}
 
-		fs = File.Open("/storage/emulated/0/DCIM/Camera/" + Save_Ass, FileMode.Create);
+		fs = File.Open("/storage/emulated/0/DCIM/Camera/" + Save_As, FileMode.Create);
 
 		if (fs==null) {
 			Cancel ();
