@@ -85,7 +85,7 @@ public class BlueBell_Game_Controller : MonoBehaviour
         yield return new WaitForSeconds(Next_Timer);
         
         Next_Timer = Random.Range(Timer.x,Timer.y);
-        float Angle = Random.Range(0.0f,360.0f) * Mathf.PI/180.0f;
+        float Angle = Random.Range(0.0f,360.0f) * Mathf.Deg2Rad;
         Vector2 Direction = new Vector2(Mathf.Cos(Angle),Mathf.Sin(Angle));
         Direction = Direction.normalized * Random.Range(Range.x,Range.y);
         Vector3 POsition = transform.position + new Vector3(Direction.x,0,Direction.y);
